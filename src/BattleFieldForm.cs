@@ -151,6 +151,15 @@ namespace BattleField
 		private int m_startPanningX;
 		private int m_startPanningY;
 
+		public new int Width
+		{
+			get { return ClientSize.Width; }
+		}
+		public new int Height
+		{
+			get { return ClientSize.Height; }
+		}
+
 		public int GetScreenX()
 		{
 			return this.Width;
@@ -278,7 +287,7 @@ namespace BattleField
 			expirationManager=new ExpirationManager(demoVersion);
 			
 			strAppDir=System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-			strDataDir=strAppDir + "\\data\\";
+			strDataDir=strAppDir + System.IO.Path.DirectorySeparatorChar + "data" + System.IO.Path.DirectorySeparatorChar;
 			heightData=new int[1024];
 
 			m_scaleFactor=1;
@@ -2450,6 +2459,7 @@ namespace BattleField
 		public void DrawGame(Graphics g)
 		{
 			
+			g.Clear(Color.Black);
 			g.DrawImage(terrain.GetTerrainBitmap(), -terrain.GetVPX(), -terrain.GetVPY());
 
 			DrawBases(g);
@@ -2724,7 +2734,7 @@ namespace BattleField
 
 		private void BattleFieldForm_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if (this.gameState==GameState.Game)
+			if (this.gameState==GameState.Game && e.Button!=MouseButtons.None)
 			{
 				// Check if player is panning terrain
 

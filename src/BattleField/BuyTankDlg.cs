@@ -420,7 +420,7 @@ namespace BattleField
         protected override void
            OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
-       		e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(32*256*256+32*256+32)),new Rectangle(0,0,ClientSize.Width,ClientSize.Height));
+       		e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(255,Color.FromArgb(32*256*256+32*256+32))),new Rectangle(0,0,ClientSize.Width,ClientSize.Height));
             e.Graphics.DrawRectangle(new Pen(Color.White),
                 new Rectangle(0, 0, ClientSize.Width-1, ClientSize.Height-1));
             e.Graphics.DrawString(weaponInfo[currIndex],this.mediumFont,new SolidBrush(Color.White),new Rectangle(this.ClientSize.Height,0,this.ClientSize.Width-this.ClientSize.Height,this.ClientSize.Height));

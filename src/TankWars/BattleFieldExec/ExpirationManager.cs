@@ -47,7 +47,7 @@ namespace BattleField
             try
             {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(reg_key);
-                minutesLeft = (int)rk.GetValue("MinutesLeft");
+                minutesLeft = (int)rk.GetValue("minutesLeft");
                 rk.Close();
             }
             catch (Exception)
