@@ -106,6 +106,7 @@ namespace BattleField.Tests
 			Assert.False(f.players[3].IsPlayerAlive());
 			Assert.Equal(0, Game.CurrPlayer(f));
 			Assert.True(Game.Get<gButton>(f, "endTurnBtn").Visible);
+			Assert.True(Game.Get<gButton>(f, "endTurnBtn").Bottom <= f.ClientSize.Height);
 		}
 
 		[Fact]
@@ -206,6 +207,7 @@ namespace BattleField.Tests
 			Point vp = f.GetTerrainVP();
 			Game.Click(f, 410 - vp.X, 350 - vp.Y);
 			Assert.Equal(410, t.GetAimX());
+			Assert.True(Game.Get<gButton>(f, "closeAimBtn").Bottom <= f.ClientSize.Height);
 
 			f.Refresh();
 			AngleControl angle = Game.Get<AngleControl>(f, "angleControl");
@@ -328,6 +330,8 @@ namespace BattleField.Tests
 			f.CenterMapOnPoint(450, 450);
 			f.Refresh();
 			Point vp = f.GetTerrainVP();
+			Game.Mouse(f, "BattleFieldForm_MouseMove", 60, 70, MouseButtons.None);
+			Assert.Equal(vp, f.GetTerrainVP());
 			Game.Mouse(f, "BattleFieldForm_MouseDown", 100, 100, MouseButtons.Left);
 			Game.Mouse(f, "BattleFieldForm_MouseMove", 60, 70, MouseButtons.Left);
 			Assert.Equal(new Point(vp.X + 40, vp.Y + 30), f.GetTerrainVP());
