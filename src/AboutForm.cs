@@ -125,7 +125,7 @@ namespace BattleField
 			SizeF size = e.Graphics.MeasureString("Tank Wars 1.0", bigFont);
 			e.Graphics.DrawString("Tank Wars 1.0", bigFont, fontBrush, new Rectangle(0, 0, Width, Height), sf);
 
-			string info = "Full version";
+			string info = "";
 			if (BattleFieldForm.GetInstance().IsDemoVersion())
 			{
 				int minutes = BattleFieldForm.GetInstance().GetExpirationManager().GetMinutesLeft();
