@@ -37,6 +37,31 @@ namespace BattleField.Tests
 			return f;
 		}
 
+		/// <summary> Opens the main window and starts a game with the Settings as they are </summary>
+		public static BattleFieldForm Started()
+		{
+			BattleFieldForm f = Open();
+			f.startBtnClick(null, EventArgs.Empty);
+			return f;
+		}
+
+		/// <summary> The newest open form of that type </summary>
+		public static T OpenForm<T>() where T : Form
+		{
+			T found = null;
+			foreach (Form w in Application.OpenForms) if (w is T) found = (T)w;
+			return found;
+		}
+
+		/// <summary> Lands the shell at (x, y) of the map and lets it explode </summary>
+		public static void Explode(BattleFieldForm f, int x, int y)
+		{
+			Bullet bullet = Get<Bullet>(f, "bullet");
+			Set(bullet, "px", (double)x);
+			Set(bullet, "py", (double)y);
+			f.MakeExplosion();
+		}
+
 		/// <summary> Ends a closed program's timers, as the end of its process would </summary>
 		static void Stop(BattleFieldForm f)
 		{

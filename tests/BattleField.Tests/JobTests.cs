@@ -11,13 +11,6 @@ namespace BattleField.Tests
 	/// </summary>
 	public class JobTests
 	{
-		static T OpenForm<T>() where T : Form
-		{
-			T found = null;
-			foreach (Form w in Application.OpenForms) if (w is T) found = (T)w;
-			return found;
-		}
-
 		[Fact]
 		public void StartShowsAboutWithTheMinutesLeftThenSettings()
 		{
@@ -89,8 +82,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void StartGeneratesTheMapAndPlacesTheBasesApart()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			Assert.Equal("Game", Game.State(f));
 			Terrain terrain = Game.Get<Terrain>(f, "terrain");
 			Assert.Equal(700 * f.GetScaleFactor(), terrain.GetWidth());
@@ -112,10 +104,9 @@ namespace BattleField.Tests
 		[Fact]
 		public void BuyTankDialogPlacesATankNearTheBaseForItsPrice()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			Game.Menu(f, "Buy tank").PerformClick();
-			BuyTankDlg dlg = OpenForm<BuyTankDlg>();
+			BuyTankDlg dlg = Game.OpenForm<BuyTankDlg>();
 			try
 			{
 				ListBox list = Game.Get<ListBox>(dlg, "tankList");
@@ -139,8 +130,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void ClickingOwnTankSelectsItAndClickingTheMapDrivesIt()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			f.NewTank(1);
 			Tank t = Game.Tanks(f)[0];
 			t.SetPos(350, 350);
@@ -181,8 +171,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void RepairCostsATenthOfThePriceAndRestoresAQuarter()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			f.NewTank(1);
 			Tank t = Game.Tanks(f)[0];
 			f.SelectTank(0);
@@ -196,8 +185,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void ShotAimsFiresAndTheShellDigsACraterForTheWeaponsPrice()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			f.NewTank(2);
 			Tank t = Game.Tanks(f)[0];
 			t.SetPos(350, 350);
@@ -234,8 +222,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void EndTurnPaysAndTheCpuPlaysItsTurnBackToTheHuman()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			gButton endTurn = Game.Get<gButton>(f, "endTurnBtn");
 			f.endTurnClick(null, EventArgs.Empty);
 			Assert.Equal(1400, f.players[0].GetCash());
@@ -251,17 +238,13 @@ namespace BattleField.Tests
 		[Fact]
 		public void LastBaseStandingEndsInTheGameOverDialogAndBackToSettings()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
-			Bullet bullet = Game.Get<Bullet>(f, "bullet");
+			BattleFieldForm f = Game.Started();
 			for (int p = 1; p < 3; p++)
 			{
 				Point b = f.players[p].GetBasePos();
 				Size s = f.players[p].GetBaseSize();
 				f.players[p].SetHitPoints(1);
-				Game.Set(bullet, "px", (double)(b.X + s.Width / 2));
-				Game.Set(bullet, "py", (double)(b.Y + s.Height / 2));
-				f.MakeExplosion();
+				Game.Explode(f, b.X + s.Width / 2, b.Y + s.Height / 2);
 			}
 			Game.Answer(null);
 			f.frameTimerTick(Game.Get<Timer>(f, "frameTimer"), EventArgs.Empty);
@@ -277,8 +260,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void SavedGameLoadsBackMapPlayersTanksAndTurn()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			f.NewTank(1);
 			Tank t = Game.Tanks(f)[0];
 			t.SetPos(123, 234);
@@ -304,8 +286,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void ExitToMenuAsksToSaveAndExitAsksToConfirmThenToSave()
 		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
+			BattleFieldForm f = Game.Started();
 			Game.Answer("No");
 			Game.Menu(f, "Exit to menu").PerformClick();
 			Assert.Equal(new[] { "Save current game?" }, Game.Seen);
@@ -346,7 +327,7 @@ namespace BattleField.Tests
 		{
 			BattleFieldForm f = Game.Open();
 			Game.Menu(f, "How to play").PerformClick();
-			HowToPlay h = OpenForm<HowToPlay>();
+			HowToPlay h = Game.OpenForm<HowToPlay>();
 			gButton next = Game.Get<gButton>(h, "nextBtn"), prev = Game.Get<gButton>(h, "prevBtn");
 			Assert.False(prev.Visible);
 			for (int i = 0; i < 5; i++) h.nextBtnClicked(null, EventArgs.Empty);

@@ -11,13 +11,6 @@ namespace BattleField.Tests
 	/// </summary>
 	public class RuleTests
 	{
-		static BattleFieldForm Started()
-		{
-			BattleFieldForm f = Game.Open();
-			f.startBtnClick(null, EventArgs.Empty);
-			return f;
-		}
-
 		static double Distance(int x1, int y1, int x2, int y2)
 		{
 			return Math.Sqrt((x1 - x2) * (x1 - x2) + (y1 - y2) * (y1 - y2));
@@ -38,11 +31,10 @@ namespace BattleField.Tests
 		[Fact]
 		public void BuyingWithoutTheCashAddsNoTank()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			f.players[0].SetCash(450);
 			Game.Menu(f, "Buy tank").PerformClick();
-			BuyTankDlg dlg = null;
-			foreach (Form w in Application.OpenForms) if (w is BuyTankDlg) dlg = (BuyTankDlg)w;
+			BuyTankDlg dlg = Game.OpenForm<BuyTankDlg>();
 			try
 			{
 				Game.Get<ListBox>(dlg, "tankList").SelectedIndex = 2;
@@ -74,7 +66,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void EachTankMovesDigsRepairsAndShootsOnceATurnAndADiggedTankStays()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			f.NewTank(1);
 			f.NewTank(1);
 			Tank t = Game.Tanks(f)[0], digged = Game.Tanks(f)[1];
@@ -117,7 +109,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void RepairIsCappedAndRefusedWhenFullPoorOrUnselected()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			f.repairClick(null, EventArgs.Empty);
 			Assert.Equal("Select tank first", Game.Message(f));
 
@@ -144,7 +136,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void ExplosionDamageFallsWithDistanceAndKillsAtZero()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			int[] distances = { 0, 20, 24, 40 };
 			for (int i = 0; i < distances.Length; i++)
 			{
@@ -153,10 +145,7 @@ namespace BattleField.Tests
 			}
 			Game.Tanks(f)[0].SetHitPoints(50);
 			Game.Get<WeaponsControl>(f, "weaponControl").nextClicked(null, EventArgs.Empty);
-			Bullet bullet = Game.Get<Bullet>(f, "bullet");
-			Game.Set(bullet, "px", 350.0);
-			Game.Set(bullet, "py", 350.0);
-			f.MakeExplosion();
+			Game.Explode(f, 350, 350);
 
 			Assert.Equal(-1, Game.Tanks(f)[0].GetHitPoints());
 			Assert.Equal(1, f.players[0].GetKills());
@@ -168,7 +157,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void DestroyedBaseKillsItsPlayerAndTheirTanks()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			f.EndTurn();
 			Assert.Equal(1, Game.CurrPlayer(f));
 			Assert.Contains(Game.Tanks(f), t => t.GetOwner() == 1);
@@ -177,10 +166,7 @@ namespace BattleField.Tests
 			System.Collections.Generic.List<Tank> theirs = Game.Tanks(f).FindAll(t => t.GetOwner() == 1);
 			foreach (Tank t in theirs) t.SetPos(b.X + 200, b.Y + 200);
 			f.players[1].SetHitPoints(10);
-			Bullet bullet = Game.Get<Bullet>(f, "bullet");
-			Game.Set(bullet, "px", (double)(b.X + s.Width / 2));
-			Game.Set(bullet, "py", (double)(b.Y + s.Height / 2));
-			f.MakeExplosion();
+			Game.Explode(f, b.X + s.Width / 2, b.Y + s.Height / 2);
 
 			Assert.False(f.players[1].IsPlayerAlive());
 			Assert.All(theirs, t => Assert.Equal(-1, t.GetHitPoints()));
@@ -190,7 +176,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void EndTurnPaysTheDigBonus()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			f.players[0].SetCash(3000);
 			for (int i = 0; i < 20; i++)
 			{
@@ -227,7 +213,7 @@ namespace BattleField.Tests
 		[Fact]
 		public void SaveAndLoadSayWhyTheyCannot()
 		{
-			BattleFieldForm f = Started();
+			BattleFieldForm f = Game.Started();
 			File.Delete(f.GetDataFolder() + "save_map.sv");
 			Game.Answer("OK");
 			f.LoadGame();
