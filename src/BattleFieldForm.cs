@@ -1339,6 +1339,10 @@ namespace BattleField
 			messages[1]=null;
 			messages[2]=null;
 			currPlayer=0;
+			while (players[currPlayer].GetPlayerType()==PlayerType.None)
+			{
+				currPlayer++;
+			}
 			currTank=-1;
 
 			// Set random base positions
@@ -1389,6 +1393,11 @@ namespace BattleField
 			CenterMapOnPlayer();
 			
 			this.tankList.Clear();
+
+			if (players[currPlayer].GetPlayerType()==PlayerType.Cpu)
+			{
+				MakeAIMove();
+			}
 
 			this.endTurnBtn.Enabled=true;
 			this.nextUnitBtn.Enabled=true;

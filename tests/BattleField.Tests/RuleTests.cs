@@ -29,6 +29,18 @@ namespace BattleField.Tests
 		}
 
 		[Fact]
+		public void TheFirstTurnGoesToTheFirstPlayerAndACpuPlaysIt()
+		{
+			BattleFieldForm f = Game.Open();
+			f.btn0Click(null, EventArgs.Empty);
+			f.btn0Click(null, EventArgs.Empty);
+			f.startBtnClick(null, EventArgs.Empty);
+			Assert.Equal(1, Game.CurrPlayer(f));
+			Assert.Contains(Game.Tanks(f), t => t.GetOwner() == 1);
+			Game.Frames(f, () => Game.CurrPlayer(f) == 2, 20000);
+		}
+
+		[Fact]
 		public void BuyingWithoutTheCashAddsNoTank()
 		{
 			BattleFieldForm f = Game.Started();
@@ -201,9 +213,10 @@ namespace BattleField.Tests
 			f.btn3Click(null, EventArgs.Empty);
 			f.startBtnClick(null, EventArgs.Empty);
 			f.players[2].Kill();
+			int cash = f.players[0].GetCash();
 
 			f.EndTurn();
-			Assert.Equal(1600, f.players[0].GetCash());
+			Assert.Equal(cash + 600, f.players[0].GetCash());
 			Assert.Equal(3, Game.CurrPlayer(f));
 			f.endTurnClick(null, EventArgs.Empty);
 			Assert.Equal(1400, f.players[3].GetCash());
