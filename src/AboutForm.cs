@@ -139,6 +139,7 @@ namespace BattleField
 				}
 			}
 			e.Graphics.DrawString(info, mediumFont, fontBrush, new Rectangle(0, (int)(size.Height * 1.5), Width, Height), sf);
+			fontBrush.Dispose();
 		}
 	}
 }

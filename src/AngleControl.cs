@@ -50,18 +50,19 @@ namespace BattleField
 		{
 			if ( visible == false ) return;
 			
-			g.DrawRectangle ( new Pen ( Color.LightGray ), px, py, width, height );
+			g.DrawRectangle ( Pens.LightGray, px, py, width, height );
 			
 			// cannon line from lower-left corner
 			double rad = (double) angle * Math.PI / 180.0;
 			int ex = px + (int) ( Math.Cos ( rad ) * width );
 			int ey = py + height - (int) ( Math.Sin ( rad ) * height );
-			g.DrawLine ( new Pen ( Color.Red, 2.0f * scale_factor ), px, py + height, ex, ey );
+			using ( Pen pen = new Pen ( Color.Red, 2.0f * scale_factor ) )
+				g.DrawLine ( pen, px, py + height, ex, ey );
 			
 			// draw angle value as text
 			string str = angle.ToString ( );
 			g.DrawString ( str, font, 
-				       new SolidBrush ( Color.White ), 
+				       Brushes.White, 
 				       (RectangleF) new Rectangle ( px, py, width, height ),
 				       sf );
 		}

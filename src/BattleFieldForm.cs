@@ -354,7 +354,7 @@ namespace BattleField
 			violet_brush=new SolidBrush(Color.Violet);
 			gray_brush=new SolidBrush(Color.Gray);
 			black_brush=new SolidBrush(Color.Black);
-			dark_gray_brush=new SolidBrush(Color.FromArgb(0x202020));
+			dark_gray_brush=new SolidBrush(Color.FromArgb(255,Color.FromArgb(0x202020)));
 			wheat_brush=new SolidBrush(Color.Wheat);
 
 			ReadSoundSettings();
@@ -426,8 +426,8 @@ namespace BattleField
 				{
 					double distance;
                            
-					distance=(tankList[k].GetPX()-ex)*(tankList[k].GetPX()-ex);
-					distance+=(tankList[k].GetPY()-ey)*(tankList[k].GetPY()-ey);
+					distance=(tankList[k].GetPX()-ex-offset_x)*(tankList[k].GetPX()-ex-offset_x);
+					distance+=(tankList[k].GetPY()-ey-offset_y)*(tankList[k].GetPY()-ey-offset_y);
 					double d=(double)Math.Sqrt(distance);
 					if (d<ez/2)
 					{
@@ -461,7 +461,10 @@ namespace BattleField
 						tankList[i].Kill();
 						players[currPlayer].AddKill();
 
-						AIAimTanks();
+						if (players[currPlayer].GetPlayerType()==PlayerType.Cpu)
+						{
+							AIAimTanks();
+						}
 
 						if (i==currTank && isAiming==true)
 						{
@@ -492,8 +495,8 @@ namespace BattleField
 					{
 						double distance;
 						
-						distance=(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex)*(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex);
-						distance+=(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey)*(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey);
+						distance=(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex-offset_x)*(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex-offset_x);
+						distance+=(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey-offset_y)*(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey-offset_y);
 						
 						double d=(double)Math.Sqrt(distance);
 						
@@ -525,7 +528,10 @@ namespace BattleField
 							{
 								players[p].Kill();
 
-								AIAimTanks();
+								if (players[currPlayer].GetPlayerType()==PlayerType.Cpu)
+								{
+									AIAimTanks();
+								}
 
 								for (int i=0;i<6;i++)
 								{
@@ -1437,7 +1443,7 @@ namespace BattleField
 		public void fireBtnClick(object sender, EventArgs e)
 		{
 			// Check if player selected point
-			if (currTank>=0 && tankList[currTank].GetAimX()<0)
+			if (currTank<0 || tankList[currTank].GetAimX()<0)
 			{
 				if (players[currPlayer].GetPlayerType()==PlayerType.Human)
 				{
@@ -1607,7 +1613,7 @@ namespace BattleField
 					heightDataBmp=new Bitmap(Width, 64);
 				}
 
-				hbg.FillRectangle(new SolidBrush(Color.LightBlue), 0,0,heightDataBmp.Width, heightDataBmp.Height);
+				hbg.FillRectangle(Brushes.LightBlue, 0,0,heightDataBmp.Width, heightDataBmp.Height);
 
 				Rectangle rect=new Rectangle(0,0,this.Width,64);
 
@@ -1695,7 +1701,7 @@ namespace BattleField
 
 			// Remove dead tanks
 
-			for (int i=0;i<tankList.Count;i++)
+			for (int i=tankList.Count-1;i>=0;i--)
 			{
 				if (tankList[i].GetHitPoints()<=0)
 				{
@@ -2094,7 +2100,7 @@ namespace BattleField
 
 				dist=Math.Sqrt((base_x-tank_x)*(base_x-tank_x)+(base_y-tank_y)*(base_y-tank_y));
                      
-				if (dist>players[currPlayer].GetBaseSize().Width*2)
+				if (dist>players[currPlayer].GetBaseSize().Width*2 && tankList[currTank].GetDigged()==false)
 				{
 					DigTank();
 				}
@@ -2210,7 +2216,7 @@ namespace BattleField
 				strCenter.Alignment=StringAlignment.Center;
 				g.DrawString("Generating terrain\n\nDepends on device speed it could take few seconds",
 					this.mediumFont, 
-					new SolidBrush(System.Drawing.Color.White), new Rectangle(0,Height/3,Width,Height/3), strCenter);
+					Brushes.White, new Rectangle(0,Height/3,Width,Height/3), strCenter);
 
 				return;
 			}
@@ -2223,9 +2229,9 @@ namespace BattleField
 
 			if (m_isLandscape==false)
 			{
-				g.DrawString("Settings", this.bigFont, new SolidBrush(Color.Orange), new Rectangle(0,0,Width,playerTypeBtn[0].Top), strCenter);
+				g.DrawString("Settings", this.bigFont, Brushes.Orange, new Rectangle(0,0,Width,playerTypeBtn[0].Top), strCenter);
 			} else {
-				g.DrawString("Settings", this.bigFont, new SolidBrush(Color.Orange), new Rectangle(playerTypeBtn[2].Right,0,Width-playerTypeBtn[2].Right,playerTypeBtn[3].Top), strCenter);
+				g.DrawString("Settings", this.bigFont, Brushes.Orange, new Rectangle(playerTypeBtn[2].Right,0,Width-playerTypeBtn[2].Right,playerTypeBtn[3].Top), strCenter);
 			}
 			
 		}
@@ -2234,7 +2240,7 @@ namespace BattleField
 		{
 			Bitmap miniBitmap= terrain.GetMiniMapBitmap();
 
-			Pen p=new Pen(Color.White);
+			Pen p=Pens.White;
 			Rectangle r=new Rectangle(5,Height-5-miniBitmap.Height,miniBitmap.Width,miniBitmap.Height);
 			gx.DrawImage(miniBitmap, 5,Height-5-miniBitmap.Height);
 			gx.DrawRectangle(p, r);
@@ -2350,7 +2356,7 @@ namespace BattleField
 					System.Drawing.SizeF s=gx.MeasureString("Click on map to select target",this.mediumFont);
 					gx.DrawString("No aim point selected.\nClick on map to select target", 
 						this.mediumFont, 
-						new SolidBrush(System.Drawing.Color.White),
+						Brushes.White,
 						new Rectangle(0, Height-panelHeight+32-(int)s.Height, Width, (int)(s.Height*2.5)), strCenter);
 				} else {
 					gx.DrawImage(heightDataBmp, 0,aimTop-4-heightDataBmp.Height);
@@ -2496,6 +2502,7 @@ namespace BattleField
 			{
 				DrawGame(g);
 			}
+			g.Dispose();
 			
 			e.Graphics.DrawImage(m_backBitmap,0,0);
 		}
@@ -3114,6 +3121,7 @@ namespace BattleField
 			messages[2]=null;
 
 			tankList.Clear();
+			currTank=-1;
 			terrain.LoadFromFile(this.strDataDir+"save_map.sv",this.strDataDir+"mini.sv");
 
 			System.IO.FileStream fs=new System.IO.FileStream(this.strDataDir+"save.sv", System.IO.FileMode.Open);

@@ -128,6 +128,7 @@ namespace BattleField
 				}
 			}
 			e.Graphics.DrawString(result, mediumFont, fontBrush, new Rectangle(0, (int)(size.Height * 1.5), Width, Height), sf);
+			fontBrush.Dispose();
 		}
 	}
 }

@@ -67,6 +67,9 @@ namespace BattleField
             {
                 if( components != null )
                     components.Dispose();
+                fontBrush.Dispose();
+                mediumFont.Dispose();
+                bigFont.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -303,6 +306,7 @@ namespace BattleField
 					}
 
 					g.DrawImage(bmp, new Rectangle(xpos, y + (int)size2.Height + 10, width, height), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, im);
+					im.Dispose();
 				}
 			}
 

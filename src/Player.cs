@@ -53,6 +53,7 @@ namespace BattleField
 		
 		public void SetBaseColor ( Color c )
 		{
+			base_color.Dispose ( );
 			base_color = new SolidBrush ( c );
 		}
 		

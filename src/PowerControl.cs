@@ -60,7 +60,7 @@ namespace BattleField
 		{
 			if ( visible == false ) return;
 			
-			g.DrawRectangle ( new Pen ( Color.LightGray ), px, py, width, height );
+			g.DrawRectangle ( Pens.LightGray, px, py, width, height );
 			
 			int p = (int) ( ( (double) power / (double) max_power ) * width );
 			
@@ -69,7 +69,7 @@ namespace BattleField
 			Rectangle r = new Rectangle ( px + 1, py + 1, p, height - 1 );
 			
 			// fill control
-			g.FillRectangle ( new SolidBrush ( Color.Red ), r );
+			g.FillRectangle ( Brushes.Red, r );
 			
 			// power as actual value
 			int power_val = (int) ( ( (double) power / (double) max_power ) * max_limit );
@@ -77,7 +77,7 @@ namespace BattleField
 			// draw power value as text
 			string str = power_val.ToString ( );
 			g.DrawString ( str, font, 
-				       new SolidBrush ( Color.White ), 
+				       Brushes.White, 
 				       (RectangleF) new Rectangle ( px, py, width, height ),
 				       sf );
 		}

@@ -33,6 +33,11 @@ namespace BattleField
 				{
 					components.Dispose();
 				}
+				for(int k=0;k<max_tank;k++)
+				{
+					tankBitmaps[k].Dispose();
+				}
+				mediumFont.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -204,15 +209,15 @@ namespace BattleField
             
             if(this.Height>this.Width)
 			{
-             g.DrawString(info,this.mediumFont,new SolidBrush(Color.Wheat),new Rectangle(20,this.tankList.Top-(int)siz.Height-10,this.Width,this.Height));
+             g.DrawString(info,this.mediumFont,Brushes.Wheat,new Rectangle(20,this.tankList.Top-(int)siz.Height-10,this.Width,this.Height));
 			}
             else
 			{
-            g.DrawString(info,this.mediumFont,new SolidBrush(Color.Wheat),new Rectangle(this.tankBitmaps[0].Width*this.scaleFactor+50,40,this.Width,this.Height));            
+            g.DrawString(info,this.mediumFont,Brushes.Wheat,new Rectangle(this.tankBitmaps[0].Width*this.scaleFactor+50,40,this.Width,this.Height));            
 			}
             
 
-             g.DrawString("Cash: "+BattleFieldForm.GetInstance().GetPlayerCash().ToString(),this.mediumFont,new SolidBrush(Color.Wheat),
+             g.DrawString("Cash: "+BattleFieldForm.GetInstance().GetPlayerCash().ToString(),this.mediumFont,Brushes.Wheat,
                    new RectangleF(0,0,this.Width,this.Height));
 		}
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
@@ -233,7 +238,7 @@ namespace BattleField
 	                Rectangle rec=new Rectangle(40,0,tankBitmaps[sel_ind].Width*scaleFactor,tankBitmaps[sel_ind].Height*scaleFactor );
 	            	e.Graphics.DrawImage(tankBitmaps[sel_ind], rec,0,0,this.tankBitmaps[sel_ind].Width,this.tankBitmaps[sel_ind].Height, GraphicsUnit.Pixel, ia); 
 				}
-            	
+            	ia.Dispose();
             	
             	DrawTankInfo(e.Graphics,sel_ind);
             }
@@ -420,10 +425,11 @@ namespace BattleField
         protected override void
            OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
-       		e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(255,Color.FromArgb(32*256*256+32*256+32))),new Rectangle(0,0,ClientSize.Width,ClientSize.Height));
-            e.Graphics.DrawRectangle(new Pen(Color.White),
+       		using (SolidBrush brush=new SolidBrush(Color.FromArgb(255,Color.FromArgb(32*256*256+32*256+32))))
+       			e.Graphics.FillRectangle(brush,new Rectangle(0,0,ClientSize.Width,ClientSize.Height));
+            e.Graphics.DrawRectangle(Pens.White,
                 new Rectangle(0, 0, ClientSize.Width-1, ClientSize.Height-1));
-            e.Graphics.DrawString(weaponInfo[currIndex],this.mediumFont,new SolidBrush(Color.White),new Rectangle(this.ClientSize.Height,0,this.ClientSize.Width-this.ClientSize.Height,this.ClientSize.Height));
+            e.Graphics.DrawString(weaponInfo[currIndex],this.mediumFont,Brushes.White,new Rectangle(this.ClientSize.Height,0,this.ClientSize.Width-this.ClientSize.Height,this.ClientSize.Height));
         }
 
         protected override void

@@ -52,6 +52,7 @@ namespace BattleField
         private int power;
         private int weapon;
         private int scaleFactor;
+        private static Random random = new Random();
 
         public int GetCannonAngle() { return cannon_angle; }
         public void SetCanonAngle(int a) { cannon_angle = a; }
@@ -75,7 +76,6 @@ namespace BattleField
         {
             if (scaleFactor < 1 || scaleFactor > 3) scaleFactor = 1;
 
-            Random r = new Random();
             smallFont = new Font("Tahoma", 6, FontStyle.Regular);
             sinCosTable = SinCosTable.GetInstance();
 
@@ -87,9 +87,9 @@ namespace BattleField
             aim_x = aim_y = -1;
             points = new Point[26];
 
-            chasis_angle = r.Next(360);
+            chasis_angle = random.Next(360);
             descChasisAngle = chasis_angle;
-            tower_angle = r.Next(360);
+            tower_angle = random.Next(360);
             descTowerAngle = tower_angle;
 
             MakePoints();
@@ -126,11 +126,11 @@ namespace BattleField
         public void SetHitPoints(int h)
         {
             hit_points = h;
-            if (hit_points < 0) this.Kill();
+            if (hit_points <= 0) this.Kill();
         }
         public void Kill() { hit_points = -1; }
         public int GetHitPoints() { return hit_points; }
-        public void SetColor(Color c) { tank_color = new SolidBrush(c); }
+        public void SetColor(Color c) { tank_color.Dispose(); tank_color = new SolidBrush(c); }
 
         public void SetTankType(int t) { type = t; }
         public int GetTankType() { return type; }
@@ -200,10 +200,10 @@ namespace BattleField
                     chasis_angle = descChasisAngle;
                 }
                 else
-                    if (descChasisAngle > chasis_angle)
-                    chasis_angle += rotation_step;
+                    if ((descChasisAngle - chasis_angle + 360) % 360 < 180)
+                    chasis_angle = (chasis_angle + rotation_step) % 360;
                 else
-                    chasis_angle -= rotation_step;
+                    chasis_angle = (chasis_angle - rotation_step + 360) % 360;
                 return 1;
             }
             if (descTowerAngle != tower_angle)
@@ -213,10 +213,10 @@ namespace BattleField
                     tower_angle = descTowerAngle;
                 }
                 else
-                    if (descTowerAngle > tower_angle)
-                    tower_angle += rotation_step;
+                    if ((descTowerAngle - tower_angle + 360) % 360 < 180)
+                    tower_angle = (tower_angle + rotation_step) % 360;
                 else
-                    tower_angle -= rotation_step;
+                    tower_angle = (tower_angle - rotation_step + 360) % 360;
                 move_timeout--;
                 return 1;
             }
@@ -306,6 +306,7 @@ namespace BattleField
             int dest_x = aim_x;
             int dest_y = aim_y;
             double tmp = Math.Sqrt((dest_x - px) * (dest_x - px) + (dest_y - py) * (dest_y - py));
+            if (tmp == 0) return;
             double tcos;
             if (aim_x < px)
             {
@@ -492,7 +493,7 @@ namespace BattleField
                 g.DrawLine(wheatPen, left + height, top + height, left + height, top + height - corner);
 
                 if (!digged)
-                    g.DrawEllipse(wheatPen, new Rectangle(left - move_range + width / 2, top - move_range + height / 2, move_range * 2, move_range * 2));
+                    g.DrawEllipse(wheatPen, new Rectangle(left - move_range + height / 2, top - move_range + height / 2, move_range * 2, move_range * 2));
 
                 if (aim_x >= 0 && aiming)
                     g.DrawLine(gray_pen, (int)cannon_x, (int)cannon_y, aim_x - drawing_offset.X, aim_y - drawing_offset.Y);

@@ -25,7 +25,8 @@ namespace BattleField
         protected override void OnPaint(PaintEventArgs e)
         {
             Rectangle r = new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height);
-            e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(255, Color.FromArgb(0x303030))), r);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(255, Color.FromArgb(0x303030))))
+                e.Graphics.FillRectangle(brush, r);
 
             Bitmap bmp = pressed ? pressedBitmap : normalBitmap;
             if (bmp != null)
@@ -35,9 +36,11 @@ namespace BattleField
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
             Color textColor = this.Enabled ? this.ForeColor : Color.Gray;
-            e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(textColor), r, sf);
+            using (SolidBrush brush = new SolidBrush(textColor))
+                e.Graphics.DrawString(this.Text, this.Font, brush, r, sf);
+            sf.Dispose();
 
-            e.Graphics.DrawRectangle(new Pen(Color.White), new Rectangle(0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1));
+            e.Graphics.DrawRectangle(Pens.White, new Rectangle(0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1));
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

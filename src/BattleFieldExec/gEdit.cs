@@ -8,8 +8,9 @@ namespace BattleField
     {
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(0x303030)), new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height));
-            e.Graphics.DrawRectangle(new Pen(Color.White), new Rectangle(0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1));
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(255, Color.FromArgb(0x303030))))
+                e.Graphics.FillRectangle(brush, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height));
+            e.Graphics.DrawRectangle(Pens.White, new Rectangle(0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1));
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

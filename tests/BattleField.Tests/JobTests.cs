@@ -217,6 +217,10 @@ namespace BattleField.Tests
 				for (int y = bullet.GetPY() - 5; y <= bullet.GetPY() + 5; y++)
 					if (terrain.GetTerrainBitmap().GetPixel(x, y) != before.GetPixel(x, y)) changed++;
 			Assert.True(changed > 0);
+
+			f.EndTurn();
+			f.fireBtnClick(null, EventArgs.Empty);
+			Assert.Equal(1, Game.CurrPlayer(f));
 		}
 
 		[Fact]
@@ -281,6 +285,12 @@ namespace BattleField.Tests
 			Assert.Equal(200, loaded.GetHitPoints());
 			Assert.Equal(width, Game.Get<Terrain>(f, "terrain").GetWidth());
 			Assert.Equal(BattleFieldForm.PlayerType.Cpu, f.players[2].GetPlayerType());
+
+			f.NewTank(0);
+			f.SelectTank(1);
+			Game.Menu(f, "Load game").PerformClick();
+			Game.Click(f, 100, 100);
+			Assert.Single(Game.Tanks(f));
 		}
 
 		[Fact]

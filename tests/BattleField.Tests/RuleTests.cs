@@ -156,7 +156,9 @@ namespace BattleField.Tests
 				Game.Tanks(f)[i].SetPos(350 + distances[i], 350);
 			}
 			Game.Tanks(f)[0].SetHitPoints(50);
-			Game.Get<WeaponsControl>(f, "weaponControl").nextClicked(null, EventArgs.Empty);
+			Game.Tanks(f)[3].SetAimPoint(500, 500);
+			WeaponsControl weapons = Game.Get<WeaponsControl>(f, "weaponControl");
+			weapons.nextClicked(null, EventArgs.Empty);
 			Game.Explode(f, 350, 350);
 
 			Assert.Equal(-1, Game.Tanks(f)[0].GetHitPoints());
@@ -164,6 +166,16 @@ namespace BattleField.Tests
 			Assert.Equal(65, Game.Tanks(f)[1].GetHitPoints());
 			Assert.Equal(78, Game.Tanks(f)[2].GetHitPoints());
 			Assert.Equal(90, Game.Tanks(f)[3].GetHitPoints());
+			Assert.Equal(500, Game.Tanks(f)[3].GetAimX());
+
+			// the napalm's second and third blasts land around the first, not on it
+			f.players[0].SetCash(500);
+			f.NewTank(2);
+			Game.Tanks(f)[4].SetPos(700, 700);
+			weapons.nextClicked(null, EventArgs.Empty);
+			Game.Explode(f, 700, 700);
+			Game.Explode(f, 700, 700);
+			Assert.True(Game.Tanks(f)[4].GetHitPoints() > 0);
 		}
 
 		[Fact]
