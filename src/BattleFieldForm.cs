@@ -21,7 +21,7 @@ namespace BattleField
 		System.Windows.Forms.MenuItem menuExitToMenu;
 		System.Windows.Forms.MenuItem menuItem3;
 		System.Windows.Forms.MenuItem menuItem1;
-		System.Windows.Forms.MenuItem menuItem4;
+		System.Windows.Forms.MenuItem menuHowToPlay;
 
 		Bitmap gHumanBmp;
 		Bitmap gCpuBmp;
@@ -1352,12 +1352,12 @@ namespace BattleField
 			currTank=-1;
 
 			// Set random base positions
-			bool som_bad=false;
+			bool basesApart=false;
 
 			Random r=new Random();
-			while (som_bad==false)
+			while (basesApart==false)
 			{
-				som_bad=true;
+				basesApart=true;
 
 				for (int i=0;i<6;i++)
 				{
@@ -1386,7 +1386,7 @@ namespace BattleField
 
 								if (d<terrain.GetWidth()/3)
 								{
-									som_bad=false;
+									basesApart=false;
 								}
 							}
 						}
@@ -1453,7 +1453,7 @@ namespace BattleField
 			} else {
 				tankList[currTank].SetPower(this.powerControl.GetTankPower());
 				int a=this.powerControl.GetTankPower();
-				tankList[currTank].SetCanonAngle(this.angleControl.GetAngle());
+				tankList[currTank].SetCannonAngle(this.angleControl.GetAngle());
 				
 
 				if (tankList[currTank].GetShot()==true)
@@ -1479,23 +1479,23 @@ namespace BattleField
 
 			if (players[tankList[currTank].GetOwner()].GetPlayerType()==PlayerType.Cpu)
 			{
-				int a=tankList[currTank].CalculateRange();
+				int range=tankList[currTank].CalculateRange();
 
-				if (tankList[currTank].GetDistanceFromAim()>a)
+				if (tankList[currTank].GetDistanceFromAim()>range)
 				{
 					return;
 				}
 
-				int e=(int)(tankList[currTank].GetDistanceFromAim()*9.81/ (
+				int power=(int)(tankList[currTank].GetDistanceFromAim()*9.81/ (
 					sinCosTable.Sin(2*tankList[currTank].GetCannonAngle())));
 				
 				if (m_scaleFactor==1)
 				{
-					e=(int)Math.Sqrt(e)*2/m_scaleFactor;
+					power=(int)Math.Sqrt(power)*2/m_scaleFactor;
 				} else {
-					e=(int)(Math.Sqrt(e)*3/m_scaleFactor);
+					power=(int)(Math.Sqrt(power)*3/m_scaleFactor);
 				}
-				tankList[currTank].SetPower(e);
+				tankList[currTank].SetPower(power);
 				weaponControl.SetRandomIndex();
 			}
 
@@ -1533,7 +1533,7 @@ namespace BattleField
 			ShowUI(1);
 			tankList[currTank].SetAiming(false);
 			tankList[currTank].SetPower(this.powerControl.GetPower());
-			tankList[currTank].SetCanonAngle(this.angleControl.GetAngle());
+			tankList[currTank].SetCannonAngle(this.angleControl.GetAngle());
 		}
 
 		public void GenerateHeightData()
@@ -1723,17 +1723,17 @@ namespace BattleField
 			}
 
 			// Set next player's move
-			int f=0;
+			int found=0;
 			for (int i=currPlayer+1;i<6;i++)
 			{
 				if (players[i].GetHitPoints()>0 && (PlayerType)players[i].GetPlayerType()!=PlayerType.None)
 				{
 					currPlayer=i;
-					f=1;
+					found=1;
 					break;
 				}
 			}
-			if (f==0)
+			if (found==0)
 			{
 				for (int i=0;i<currPlayer;i++)
 				{
@@ -1995,7 +1995,7 @@ namespace BattleField
 								desty=terrain.GetHeight()-20*m_scaleFactor;
 							}
 						}
-						tankList[currTank].SetDescPos((int)destx,(int)desty);
+						tankList[currTank].SetDestPos((int)destx,(int)desty);
 					}
 				}
 			}
@@ -2866,7 +2866,7 @@ namespace BattleField
 								{
 									if (tankList[currTank].GetMoved()==false)
 									{
-										tankList[currTank].SetDescPos(e.X+terrain.GetVPX(),e.Y+terrain.GetVPY());
+										tankList[currTank].SetDestPos(e.X+terrain.GetVPX(),e.Y+terrain.GetVPY());
 										Play(strDataDir+"tankmove.wav");
 										movingSoundPlaying=true;
 										
@@ -2939,7 +2939,7 @@ namespace BattleField
 			}
 		}
 
-		private void menuItem4_Click(object sender, System.EventArgs e)
+		private void menuHowToPlay_Click(object sender, System.EventArgs e)
 		{
 			HowToPlay htp=new HowToPlay();
 			htp.Show();
@@ -3243,7 +3243,7 @@ namespace BattleField
 				t.SetDestY(br.ReadInt32());
 				t.SetShotRange(br.ReadInt32());
 				t.SetMoveRange(br.ReadInt32());
-				t.SetCanonAngle(br.ReadInt32());
+				t.SetCannonAngle(br.ReadInt32());
 				t.SetPower(br.ReadInt32());
 				t.SetWeapon(br.ReadInt32());
 
@@ -3312,15 +3312,15 @@ namespace BattleField
 		{
 			string KEY_BATTLEFLD="Software\\SellaVex\\BatFld1";
 			
-			int thumbSize=0;
+			int soundValue=0;
 
 			try
 			{
 			Microsoft.Win32.RegistryKey myKey=Microsoft.Win32.Registry.LocalMachine.OpenSubKey(KEY_BATTLEFLD);
-			thumbSize=(int)myKey.GetValue("sound_enabled");
+			soundValue=(int)myKey.GetValue("sound_enabled");
 
 			soundEnabled=false;
-			if (thumbSize!=0)
+			if (soundValue!=0)
 			{
 				soundEnabled=true;
 			}
@@ -3368,7 +3368,7 @@ namespace BattleField
 			this.menuBuyTank = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.menuAbout = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.menuHowToPlay = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
 			this.menuSaveGame = new System.Windows.Forms.MenuItem();
 			this.menuLoadGame = new System.Windows.Forms.MenuItem();
@@ -3392,7 +3392,7 @@ namespace BattleField
 			// menuItem2
 			// 
 			this.menuItem2.MenuItems.Add(this.menuAbout);
-			this.menuItem2.MenuItems.Add(this.menuItem4);
+			this.menuItem2.MenuItems.Add(this.menuHowToPlay);
 			this.menuItem2.MenuItems.Add(this.menuEnableSound);
 			this.menuItem2.MenuItems.Add(this.menuItem3);
 			this.menuItem2.MenuItems.Add(this.menuSaveGame);
@@ -3408,10 +3408,10 @@ namespace BattleField
 			this.menuAbout.Text = "About";
 			this.menuAbout.Click += new System.EventHandler(this.menuAbout_Click);
 			// 
-			// menuItem4
+			// menuHowToPlay
 			// 
-			this.menuItem4.Text = "How to play";
-			this.menuItem4.Click += new System.EventHandler(this.menuItem4_Click);
+			this.menuHowToPlay.Text = "How to play";
+			this.menuHowToPlay.Click += new System.EventHandler(this.menuHowToPlay_Click);
 			// 
 			// menuItem3
 			// 

@@ -16,10 +16,10 @@ namespace BattleField
         private double tank_y;
         private double cannon_x;
         private double cannon_y;
-        private int descChasisAngle;
-        private int descTowerAngle;
-        private int desc_px;
-        private int desc_py;
+        private int destChasisAngle;
+        private int destTowerAngle;
+        private int dest_px;
+        private int dest_py;
         private Pen tank_frame;
         private SolidBrush tank_color;
         private SolidBrush red_brush;
@@ -55,7 +55,7 @@ namespace BattleField
         private static Random random = new Random();
 
         public int GetCannonAngle() { return cannon_angle; }
-        public void SetCanonAngle(int a) { cannon_angle = a; }
+        public void SetCannonAngle(int a) { cannon_angle = a; }
 
         public int GetPower() { return power; }
         public void SetPower(int p) { power = p; }
@@ -88,9 +88,9 @@ namespace BattleField
             points = new Point[26];
 
             chasis_angle = random.Next(360);
-            descChasisAngle = chasis_angle;
+            destChasisAngle = chasis_angle;
             tower_angle = random.Next(360);
-            descTowerAngle = tower_angle;
+            destTowerAngle = tower_angle;
 
             MakePoints();
 
@@ -147,8 +147,8 @@ namespace BattleField
         {
             px = x;
             py = y;
-            desc_px = x;
-            desc_py = y;
+            dest_px = x;
+            dest_py = y;
         }
         public void SetMoved(Boolean m)
         {
@@ -180,10 +180,10 @@ namespace BattleField
 
         public Boolean IsMoving()
         {
-            if (descChasisAngle != chasis_angle ||
-                descTowerAngle != tower_angle ||
-                desc_px != px ||
-                desc_py != py)
+            if (destChasisAngle != chasis_angle ||
+                destTowerAngle != tower_angle ||
+                dest_px != px ||
+                dest_py != py)
                 return true;
             else return false;
         }
@@ -193,27 +193,27 @@ namespace BattleField
             if (hit_points < 0 || digged) return 0;
 
             int rotation_step = 10;
-            if (descChasisAngle != chasis_angle)
+            if (destChasisAngle != chasis_angle)
             {
-                if (Math.Abs(descChasisAngle - chasis_angle) < rotation_step)
+                if (Math.Abs(destChasisAngle - chasis_angle) < rotation_step)
                 {
-                    chasis_angle = descChasisAngle;
+                    chasis_angle = destChasisAngle;
                 }
                 else
-                    if ((descChasisAngle - chasis_angle + 360) % 360 < 180)
+                    if ((destChasisAngle - chasis_angle + 360) % 360 < 180)
                     chasis_angle = (chasis_angle + rotation_step) % 360;
                 else
                     chasis_angle = (chasis_angle - rotation_step + 360) % 360;
                 return 1;
             }
-            if (descTowerAngle != tower_angle)
+            if (destTowerAngle != tower_angle)
             {
-                if (Math.Abs(descTowerAngle - tower_angle) < rotation_step)
+                if (Math.Abs(destTowerAngle - tower_angle) < rotation_step)
                 {
-                    tower_angle = descTowerAngle;
+                    tower_angle = destTowerAngle;
                 }
                 else
-                    if ((descTowerAngle - tower_angle + 360) % 360 < 180)
+                    if ((destTowerAngle - tower_angle + 360) % 360 < 180)
                     tower_angle = (tower_angle + rotation_step) % 360;
                 else
                     tower_angle = (tower_angle - rotation_step + 360) % 360;
@@ -227,11 +227,11 @@ namespace BattleField
 
             int done = 0;
 
-            if (desc_px != px)
+            if (dest_px != px)
             {
-                if (Math.Abs(desc_px - px) <= step)
+                if (Math.Abs(dest_px - px) <= step)
                 {
-                    px = desc_px;
+                    px = dest_px;
                 }
                 else
                 {
@@ -247,12 +247,12 @@ namespace BattleField
                     this.CalculateChasisAngle();
                 }
             }
-            if (desc_py != py)
+            if (dest_py != py)
             {
 
-                if (Math.Abs(desc_py - py) <= step)
+                if (Math.Abs(dest_py - py) <= step)
                 {
-                    py = desc_py;
+                    py = dest_py;
                 }
                 else
                 {
@@ -272,85 +272,85 @@ namespace BattleField
                 move_timeout--;
             if (move_timeout < 0)
             {
-                px = desc_px;
-                py = desc_py;
+                px = dest_px;
+                py = dest_py;
             }
             return done;
         }
 
         public void CalculateChasisAngle()
         {
-            int dest_x = desc_px;
-            int dest_y = desc_py;
-            double tmp = Math.Sqrt((dest_x - px) * (dest_x - px) + (dest_y - py) * (dest_y - py));
-            double tcos;
-            if (desc_px < px)
+            int dest_x = dest_px;
+            int dest_y = dest_py;
+            double dist = Math.Sqrt((dest_x - px) * (dest_x - px) + (dest_y - py) * (dest_y - py));
+            double rad;
+            if (dest_px < px)
             {
-                tcos = Math.Asin((py - dest_y) / tmp);
-                descChasisAngle = (int)(tcos * 180 / Math.PI);
-                descChasisAngle += 90;
+                rad = Math.Asin((py - dest_y) / dist);
+                destChasisAngle = (int)(rad * 180 / Math.PI);
+                destChasisAngle += 90;
             }
             else
             {
-                tcos = Math.Asin((dest_y - py) / tmp);
-                descChasisAngle = (int)(tcos * 180 / Math.PI);
-                descChasisAngle -= 90;
+                rad = Math.Asin((dest_y - py) / dist);
+                destChasisAngle = (int)(rad * 180 / Math.PI);
+                destChasisAngle -= 90;
             }
 
-            while (descChasisAngle < 0) descChasisAngle += 360;
-            while (descChasisAngle >= 360) descChasisAngle -= 360;
+            while (destChasisAngle < 0) destChasisAngle += 360;
+            while (destChasisAngle >= 360) destChasisAngle -= 360;
         }
 
         public void CalculateTowerAngle()
         {
             int dest_x = aim_x;
             int dest_y = aim_y;
-            double tmp = Math.Sqrt((dest_x - px) * (dest_x - px) + (dest_y - py) * (dest_y - py));
-            if (tmp == 0) return;
-            double tcos;
+            double dist = Math.Sqrt((dest_x - px) * (dest_x - px) + (dest_y - py) * (dest_y - py));
+            if (dist == 0) return;
+            double rad;
             if (aim_x < px)
             {
-                tcos = Math.Asin((py - dest_y) / tmp);
-                descTowerAngle = (int)(tcos * 180 / Math.PI);
-                descTowerAngle -= 90;
+                rad = Math.Asin((py - dest_y) / dist);
+                destTowerAngle = (int)(rad * 180 / Math.PI);
+                destTowerAngle -= 90;
             }
             else
             {
-                tcos = Math.Asin((dest_y - py) / tmp);
-                descTowerAngle = (int)(tcos * 180 / Math.PI);
-                descTowerAngle += 90;
+                rad = Math.Asin((dest_y - py) / dist);
+                destTowerAngle = (int)(rad * 180 / Math.PI);
+                destTowerAngle += 90;
             }
 
-            while (descTowerAngle < 0) descTowerAngle += 360;
-            while (descTowerAngle >= 360) descTowerAngle -= 360;
+            while (destTowerAngle < 0) destTowerAngle += 360;
+            while (destTowerAngle >= 360) destTowerAngle -= 360;
         }
 
-        public void SetDescPos(int x, int y)
+        public void SetDestPos(int x, int y)
         {
-            if (desc_px == x && desc_py == y) return;
+            if (dest_px == x && dest_py == y) return;
 
             move_timeout = 500;
 
-            desc_px = x;
-            desc_py = y;
+            dest_px = x;
+            dest_py = y;
 
             double dist = Math.Sqrt((x - px) * (x - px) + (y - py) * (y - py));
             this.CalculateChasisAngle();
             if (dist > move_range)
             {
-                double a = desc_px - px;
-                double b = desc_py - py;
+                double a = dest_px - px;
+                double b = dest_py - py;
                 a = (int)(move_range * a / dist);
                 b = (int)Math.Sqrt(move_range * move_range - a * a);
-                if (desc_py > py)
+                if (dest_py > py)
                 {
                     b = py + b;
                 }
                 else
                     b = py - b;
                 a = px + a;
-                desc_py = (int)b;
-                desc_px = (int)a;
+                dest_py = (int)b;
+                dest_px = (int)a;
             }
 
             tank_x = px;
@@ -393,7 +393,7 @@ namespace BattleField
 
         public int ReadyToShot()
         {
-            if (descTowerAngle != tower_angle) return 0;
+            if (destTowerAngle != tower_angle) return 0;
             else return 1;
         }
 
@@ -644,14 +644,14 @@ namespace BattleField
         public int GetPY() { return py; }
         public int GetWidth() { return width; }
         public int GetHeight() { return height; }
-        public void SetDestTowerAngle(int a) { descTowerAngle = a; }
-        public int GetDestTowerAngle() { return descTowerAngle; }
-        public void SetDestChasisAngle(int a) { descChasisAngle = a; }
-        public int GetDestChasisAngle() { return descChasisAngle; }
-        public int GetDestX() { return desc_px; }
-        public int GetDestY() { return desc_py; }
-        public void SetDestX(int x) { desc_px = x; }
-        public void SetDestY(int y) { desc_py = y; }
+        public void SetDestTowerAngle(int a) { destTowerAngle = a; }
+        public int GetDestTowerAngle() { return destTowerAngle; }
+        public void SetDestChasisAngle(int a) { destChasisAngle = a; }
+        public int GetDestChasisAngle() { return destChasisAngle; }
+        public int GetDestX() { return dest_px; }
+        public int GetDestY() { return dest_py; }
+        public void SetDestX(int x) { dest_px = x; }
+        public void SetDestY(int y) { dest_py = y; }
         public int GetMoveRange() { return move_range; }
 
         public Point[] GetPoints() { return points; }

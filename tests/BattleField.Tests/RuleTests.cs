@@ -66,11 +66,11 @@ namespace BattleField.Tests
 			Tank t = new Tank();
 			t.SetMoveRange(60);
 			t.SetPos(300, 300);
-			t.SetDescPos(300, 330);
+			t.SetDestPos(300, 330);
 			Assert.Equal(new Point(300, 330), new Point(t.GetDestX(), t.GetDestY()));
 
 			t.SetPos(300, 300);
-			t.SetDescPos(600, 400);
+			t.SetDestPos(600, 400);
 			Assert.InRange(Distance(300, 300, t.GetDestX(), t.GetDestY()), 57, 60.5);
 			Assert.True(t.GetDestX() > 300 && t.GetDestY() > 300);
 		}
