@@ -63,7 +63,7 @@ namespace BattleField
 			string str = angle.ToString ( );
 			g.DrawString ( str, font, 
 				       Brushes.White, 
-				       (RectangleF) new Rectangle ( px, py, width, height ),
+				       new Rectangle ( px, py, width, height ),
 				       sf );
 		}
 		

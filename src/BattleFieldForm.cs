@@ -428,7 +428,7 @@ namespace BattleField
                            
 					distance=(tankList[k].GetPX()-ex-offset_x)*(tankList[k].GetPX()-ex-offset_x);
 					distance+=(tankList[k].GetPY()-ey-offset_y)*(tankList[k].GetPY()-ey-offset_y);
-					double d=(double)Math.Sqrt(distance);
+					double d=Math.Sqrt(distance);
 					if (d<ez/2)
 					{
 						double power=0;
@@ -437,7 +437,7 @@ namespace BattleField
 						damage=weaponInfoContainer.GetDamage(damage);
 						if (d>0)
 						{
-							power=(double)(ez/2)/(double)d;
+							power=(ez/2)/d;
 							power--;
 							if (power>1)
 							{
@@ -498,7 +498,7 @@ namespace BattleField
 						distance=(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex-offset_x)*(players[p].GetBasePos().X+players[p].GetBaseSize().Width/2-ex-offset_x);
 						distance+=(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey-offset_y)*(players[p].GetBasePos().Y+players[p].GetBaseSize().Height/2-ey-offset_y);
 						
-						double d=(double)Math.Sqrt(distance);
+						double d=Math.Sqrt(distance);
 						
 						if (d<ez/2)
 						{
@@ -508,7 +508,7 @@ namespace BattleField
 							damage=weaponInfoContainer.GetDamage(damage);
 							if (d>0)
 							{
-								power=(double)(ez/2)/(double)d;
+								power=(ez/2)/d;
 								power--;
 								if (power>1)
 								{
@@ -1578,8 +1578,8 @@ namespace BattleField
 
 				double xx,yy;
 
-				xx=(double)cannonX;
-				yy=(double)cannonY;
+				xx=cannonX;
+				yy=cannonY;
 
 				if (distance<Width)
 				{
@@ -1726,7 +1726,7 @@ namespace BattleField
 			int found=0;
 			for (int i=currPlayer+1;i<6;i++)
 			{
-				if (players[i].GetHitPoints()>0 && (PlayerType)players[i].GetPlayerType()!=PlayerType.None)
+				if (players[i].GetHitPoints()>0 && players[i].GetPlayerType()!=PlayerType.None)
 				{
 					currPlayer=i;
 					found=1;
@@ -1737,7 +1737,7 @@ namespace BattleField
 			{
 				for (int i=0;i<currPlayer;i++)
 				{
-					if (players[i].GetHitPoints()>0 && (PlayerType)players[i].GetPlayerType()!=PlayerType.None)
+					if (players[i].GetHitPoints()>0 && players[i].GetPlayerType()!=PlayerType.None)
 					{
 						currPlayer=i;
 						break;
@@ -1920,7 +1920,7 @@ namespace BattleField
 							{
 								if (j!=currPlayer && players[j].GetPlayerType()!=PlayerType.None && players[j].GetHitPoints()>0)
 								{
-                                         double curr_dist=(double)Math.Sqrt((players[j].GetBasePos().X+players[j].GetBaseSize().Width-tankx)*(players[j].GetBasePos().X+players[j].GetBaseSize().Width-tankx)
+                                         double curr_dist=Math.Sqrt((players[j].GetBasePos().X+players[j].GetBaseSize().Width-tankx)*(players[j].GetBasePos().X+players[j].GetBaseSize().Width-tankx)
 										+(players[j].GetBasePos().Y+players[j].GetBaseSize().Height-tanky)*(players[j].GetBasePos().Y+players[j].GetBaseSize().Height-tanky));
 										if (curr_dist<min_dist)
 										{
@@ -1936,7 +1936,7 @@ namespace BattleField
 							{
 								if (j!=currTank && tankList[j].GetOwner()!=currPlayer)
 								{
-									double curr_dist=(double)Math.Sqrt((tankList[j].GetPX()-tankx)*(tankList[j].GetPX()-tankx)
+									double curr_dist=Math.Sqrt((tankList[j].GetPX()-tankx)*(tankList[j].GetPX()-tankx)
 										+(tankList[j].GetPY()-tanky)*(tankList[j].GetPY()-tanky));
 									if (curr_dist<min_enemy_tank_dist)
 									{
@@ -2027,7 +2027,7 @@ namespace BattleField
 						{
 							if (p!=currPlayer && players[p].GetPlayerType()!=PlayerType.None && players[p].GetHitPoints()>0)
 							{
-								double currDistBase=(double)Math.Sqrt((players[p].GetBasePos().X+players[p].GetBaseSize().Width-tankx)*(players[p].GetBasePos().X+players[p].GetBaseSize().Width-tankx)
+								double currDistBase=Math.Sqrt((players[p].GetBasePos().X+players[p].GetBaseSize().Width-tankx)*(players[p].GetBasePos().X+players[p].GetBaseSize().Width-tankx)
 									+(players[p].GetBasePos().Y+players[p].GetBaseSize().Height-tanky)*(players[p].GetBasePos().Y+players[p].GetBaseSize().Height-tanky));
 								if (currDistBase<minDistBase)
 								{
@@ -2043,7 +2043,7 @@ namespace BattleField
 						{
 							if (p!=currTank && tankList[p].GetOwner()!=currPlayer && tankList[p].GetHitPoints()>=0)
 							{
-								double currDistTank=(double)Math.Sqrt((tankList[p].GetPX()-tankx)*(tankList[p].GetPX()-tankx)
+								double currDistTank=Math.Sqrt((tankList[p].GetPX()-tankx)*(tankList[p].GetPX()-tankx)
 									+(tankList[p].GetPY()-tanky)*(tankList[p].GetPY()-tanky));
 								if (currDistTank<minDistTank)
 								{
@@ -2094,9 +2094,9 @@ namespace BattleField
 				int base_x,base_y,tank_x,tank_y;
 
 				base_x=(players[currPlayer].GetBasePos().X+players[currPlayer].GetBaseSize().Width/2);
-				base_y=(int)(players[currPlayer].GetBasePos().Y+players[currPlayer].GetBaseSize().Height/2);
+				base_y=(players[currPlayer].GetBasePos().Y+players[currPlayer].GetBaseSize().Height/2);
 				tank_x=(tankList[currTank].GetPX());
-				tank_y=(int)(tankList[currTank].GetPY());
+				tank_y=(tankList[currTank].GetPY());
 
 				dist=Math.Sqrt((base_x-tank_x)*(base_x-tank_x)+(base_y-tank_y)*(base_y-tank_y));
                      
@@ -2666,10 +2666,10 @@ namespace BattleField
 			angleControl.SetSize(new Size(63, 63));
 			angleControl.SetPosition(new Point(0, fireBtn.Top-4-64));
 			
-			powerControl.SetSize(new Size(closeAimBtn.Left-10,(int)(closeAimBtn.Height*2/3)));
+			powerControl.SetSize(new Size(closeAimBtn.Left-10,closeAimBtn.Height*2/3));
 			powerControl.SetPosition(new Point(5,closeAimBtn.Top+closeAimBtn.Height/3));
 
-			weaponControl.Size=new Size(closeAimBtn.Left-10,(int)(closeAimBtn.Height*4/3));
+			weaponControl.Size=new Size(closeAimBtn.Left-10,closeAimBtn.Height*4/3);
 			weaponControl.Location=new Point(5,fireBtn.Top);
 
 			if (isAiming==true)
@@ -2843,7 +2843,7 @@ namespace BattleField
 
 				// Selecting tank, moving tank, selecting point
 
-				double dist=(double)Math.Sqrt((e.X-mouseXDown)*(e.X-mouseXDown)+(e.Y-mouseYDown)*(e.Y-mouseYDown));
+				double dist=Math.Sqrt((e.X-mouseXDown)*(e.X-mouseXDown)+(e.Y-mouseYDown)*(e.Y-mouseYDown));
 				
 				if (currPlayer>=0 && currTank>=0 && currTank<this.tankList.Count  && players[currPlayer].GetPlayerType()!=PlayerType.Human)
 				{

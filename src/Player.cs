@@ -61,7 +61,7 @@ namespace BattleField
 		{
 			// draw 4 feets			
 			// upper left
-			g.FillRectangle ( (Brush) base_color , 
+			g.FillRectangle ( base_color , 
 					  base_pos.X - drawing_offset.X - 6, 
 					  base_pos.Y - drawing_offset.Y - 6, 
 					  20, 20 );
@@ -72,7 +72,7 @@ namespace BattleField
 							  20, 20 );
 			
 			// bottom left
-			g.FillRectangle ( (Brush) base_color , 
+			g.FillRectangle ( base_color , 
 					  base_pos.X - drawing_offset.X - 6, 
 					  base_pos.Y - drawing_offset.Y +  base_size.Height - 14, 
 					  20, 20 );
@@ -83,7 +83,7 @@ namespace BattleField
 							  20, 20 );
 							  
 			// upper right
-			g.FillRectangle ( (Brush) base_color , 
+			g.FillRectangle ( base_color , 
 					  base_pos.X - drawing_offset.X + base_size.Width - 14, 
 					  base_pos.Y - drawing_offset.Y - 6, 
 					  20, 20 );
@@ -94,7 +94,7 @@ namespace BattleField
 							  20, 20 );
 							  
 			// bottom right
-			g.FillRectangle ( (Brush) base_color , 
+			g.FillRectangle ( base_color , 
 					  base_pos.X - drawing_offset.X + base_size.Width - 14, 
 					  base_pos.Y - drawing_offset.Y +  base_size.Height - 14, 
 					  20, 20 );
@@ -105,7 +105,7 @@ namespace BattleField
 							  20, 20 );
 								  
 			// base plate
-			g.FillRectangle ( (Brush) base_color , 
+			g.FillRectangle ( base_color , 
 					  base_pos.X - drawing_offset.X, 
 					  base_pos.Y - drawing_offset.Y, 
 					  base_size.Width, base_size.Height );

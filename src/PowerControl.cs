@@ -78,7 +78,7 @@ namespace BattleField
 			string str = power_val.ToString ( );
 			g.DrawString ( str, font, 
 				       Brushes.White, 
-				       (RectangleF) new Rectangle ( px, py, width, height ),
+				       new Rectangle ( px, py, width, height ),
 				       sf );
 		}
 		

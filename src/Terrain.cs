@@ -411,9 +411,9 @@ namespace BattleField
 		{
 			Color c = outBmp.GetPixel ( x, y );
 			
-			int r = (int) ( c.R / 2 );
-			int g = (int) ( c.G / 2 );
-			int b = (int) ( c.B / 2 );
+			int r = c.R / 2;
+			int g = c.G / 2;
+			int b = c.B / 2;
 			if ( dominate_value == 0 ) g = val;
 			if ( dominate_value == 1 ) r = val;
 			if ( dominate_value == 2 ) b = val;
