@@ -394,7 +394,6 @@ namespace BattleField
 		{
 			int ex=bullet.GetPX();
 			int ey=bullet.GetPY();
-			int ez=32;
 			Random r=new Random();
 
 			int times=1;
@@ -406,7 +405,7 @@ namespace BattleField
 
 			Play(strDataDir+"explosion.wav");
 
-			ez=weaponInfoContainer.GetRadius(weaponControl.GetIndex());
+			int ez=weaponInfoContainer.GetRadius(weaponControl.GetIndex());
 
 			for (int shot=0;shot<times;shot++)
 			{
@@ -432,9 +431,8 @@ namespace BattleField
 					if (d<ez/2)
 					{
 						double power=0;
-						int damage=weaponControl.GetIndex();
+						int damage=weaponInfoContainer.GetDamage(weaponControl.GetIndex());
 						
-						damage=weaponInfoContainer.GetDamage(damage);
 						if (d>0)
 						{
 							power=(ez/2)/d;
@@ -503,9 +501,8 @@ namespace BattleField
 						if (d<ez/2)
 						{
 							double power=0;
-							int damage=weaponControl.GetIndex();
+							int damage=weaponInfoContainer.GetDamage(weaponControl.GetIndex());
 							
-							damage=weaponInfoContainer.GetDamage(damage);
 							if (d>0)
 							{
 								power=(ez/2)/d;
@@ -1452,7 +1449,6 @@ namespace BattleField
 				return;
 			} else {
 				tankList[currTank].SetPower(this.powerControl.GetTankPower());
-				int a=this.powerControl.GetTankPower();
 				tankList[currTank].SetCannonAngle(this.angleControl.GetAngle());
 				
 
@@ -1499,9 +1495,8 @@ namespace BattleField
 				weaponControl.SetRandomIndex();
 			}
 
-			int c=weaponControl.GetIndex();
-			c=weaponInfoContainer.GetPrice(c);
-			if (players[currPlayer].GetCash()>=c)
+			int price=weaponInfoContainer.GetPrice(weaponControl.GetIndex());
+			if (players[currPlayer].GetCash()>=price)
 			{
 				tankList[currTank].SetShot(true);
 				tankList[currTank].CalculateTowerAngle();
@@ -1511,11 +1506,11 @@ namespace BattleField
 
 				Play(strDataDir+"shoot.wav");
 
-				players[currPlayer].SetCash(players[currPlayer].GetCash()-c);
+				players[currPlayer].SetCash(players[currPlayer].GetCash()-price);
 			} else {
 				if (players[currPlayer].GetPlayerType()==PlayerType.Human)
 				{
-					AddMessage("You need at "+c+"$"+" to use this weapon");
+					AddMessage("You need at "+price+"$"+" to use this weapon");
 				}
 			}
 		}
@@ -2212,8 +2207,6 @@ namespace BattleField
 		{
 			if (generating_terrain==true)
 			{
-				System.Drawing.StringFormat strCenter=new System.Drawing.StringFormat();
-				strCenter.Alignment=StringAlignment.Center;
 				g.DrawString("Generating terrain\n\nDepends on device speed it could take few seconds",
 					this.mediumFont, 
 					Brushes.White, new Rectangle(0,Height/3,Width,Height/3), strCenter);
@@ -2440,8 +2433,6 @@ namespace BattleField
 			for (int i=0;i<tankList.Count;i++)
 			{
 				tankList[i].SetDrawingOffset(vp);
-				int posX=tankList[i].GetPX(),posY=tankList[i].GetPY(),width=tankList[i].GetWidth(),height=tankList[i].GetHeight();
-
 				tankList[i].Draw(g);
 			}
 		}
@@ -2615,7 +2606,7 @@ namespace BattleField
 					playerNamesEdit[i].Size=new Size(w,14*m_scaleFactor);
 				}
 
-				int newX=this.Width-this.Width+ this.playerNamesEdit[5].Right;
+				int newX=this.playerNamesEdit[5].Right;
 
 				startBtn.Size=new Size(this.Height*5/9,this.Height/6);
 

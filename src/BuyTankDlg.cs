@@ -300,37 +300,34 @@ namespace BattleField
         {
         	instance=this;
         	max_info=4;	
-        	for(int j=0;j<4;j++)
-        	{
-	        	name=new String[max_info];
-	            shot_range=new int[max_info];
-	            move_range=new int[max_info];
-	            hit_points=new int[max_info];
-	            price=new int[max_info];
-	
-	        	name[0]="Scout";
-	            name[1]="Hunter";
-	            name[2]="Tytan";
-	            name[3]="Dragon";
-	            hit_points[0]=90;
-	            hit_points[1]=200;
-	            hit_points[2]=500;
-	            hit_points[3]=400;
-	            shot_range[0]=50;
-	            shot_range[1]=70;
-	            shot_range[2]=95;
-	            shot_range[3]=85;
-	            move_range[0]=60;
-	            move_range[1]=100;
-	            move_range[2]=40;
-	            move_range[3]=90;
-	            
-	            price[0]=100;
-	            price[1]=200;
-	            price[2]=500;
-	            price[3]=450;
-	                    	
-        	}
+        	name=new String[max_info];
+            shot_range=new int[max_info];
+            move_range=new int[max_info];
+            hit_points=new int[max_info];
+            price=new int[max_info];
+
+        	name[0]="Scout";
+            name[1]="Hunter";
+            name[2]="Tytan";
+            name[3]="Dragon";
+            hit_points[0]=90;
+            hit_points[1]=200;
+            hit_points[2]=500;
+            hit_points[3]=400;
+            shot_range[0]=50;
+            shot_range[1]=70;
+            shot_range[2]=95;
+            shot_range[3]=85;
+            move_range[0]=60;
+            move_range[1]=100;
+            move_range[2]=40;
+            move_range[3]=90;
+            
+            price[0]=100;
+            price[1]=200;
+            price[2]=500;
+            price[3]=450;
+                    	
         }
 
 	}
@@ -409,10 +406,10 @@ namespace BattleField
 		{
 		
 			this.nextBtn.Location=new Point(this.ClientSize.Width-this.ClientSize.Height,1);
-			this.nextBtn.Size=new Size(this.ClientSize.Height-1,this.ClientSize.Height-2);;
+			this.nextBtn.Size=new Size(this.ClientSize.Height-1,this.ClientSize.Height-2);
 			
 			this.prevBtn.Location=new Point(1,1);
-			this.prevBtn.Size=new Size(this.ClientSize.Height-1,this.ClientSize.Height-2);;
+			this.prevBtn.Size=new Size(this.ClientSize.Height-1,this.ClientSize.Height-2);
 		
 		}
 	

@@ -71,7 +71,6 @@ namespace BattleField
 			// copy bytes
 			Marshal.Copy ( srcPtr, valSrc, 0, bytes );
 
-			Random r_tmp = new Random ( );
 			double xx;
 			
 			// iterative mining
