@@ -1971,8 +1971,6 @@ namespace BattleField
 								}
 							}
 
-							Random r=new Random();
-
 							if (destx<20*m_scaleFactor)
 							{
 								destx=20*m_scaleFactor;
